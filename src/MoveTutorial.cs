@@ -12,7 +12,7 @@ public class MoveTutorial : SinglePlayer {
 	bool blink;
 	
 	// Use this for initialization
-	protected override void Start () {
+	protected new void Start () {
 		base.Start();
 		mainMenu.relativeMovement = true;
 	}
