@@ -20,7 +20,7 @@ public class EmptyWeapon : Weapon
 	    return "Empty";
     }
 
-    public float AddAmmo(float a) {
+    public override float AddAmmo(float a) {
 	    //returns how much ammo isn't used
 	    return a;
     }

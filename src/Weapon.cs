@@ -95,7 +95,7 @@ public class Weapon : MonoBehaviour {// weapon class for each weapon module in s
 		return (ammo / (w.maxAmmo * playerController.ammoMult));
 	}
 
-	public float AddAmmo(float a){//add a% ammo returns extra ammo that wont go to gun
+	public virtual float AddAmmo(float a){//add a% ammo returns extra ammo that wont go to gun
         if (ammo + w.maxAmmo * a > w.maxAmmo * playerController.ammoMult)
         {
             float leftOver = a + ammo - (w.maxAmmo * playerController.ammoMult);

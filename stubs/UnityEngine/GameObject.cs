@@ -71,9 +71,12 @@ namespace UnityEngine {
 		public Component AddComponent(string className) {
 			Type type;
 			if (!typesByName.TryGetValue(className, out type)) {
-				foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-					foreach (Type x in a.GetTypes())
-						if (x.Name == className && typeof(Component).IsAssignableFrom(x) && (type == null || x.Namespace == null)) type = x;
+				foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies()) {
+					Type[] ts;
+					try { ts = a.GetTypes(); } catch (ReflectionTypeLoadException e) { ts = e.Types; }
+					foreach (Type x in ts)
+						if (x != null && x.Name == className && typeof(Component).IsAssignableFrom(x) && (type == null || x.Namespace == null)) type = x;
+				}
 				typesByName[className] = type;
 			}
 			if (type == null) { Host.Print("AddComponent: no class named " + className); return null; }
