@@ -167,6 +167,7 @@ public static partial class Levels
 		GameObject fuse = Obj("Detonator", mine);
 		Add<MineDetonator>(fuse);
 		Sphere(fuse, 40, true);
+		Body(fuse, 1, 0).isKinematic = true;	// its own body: the fuse's trigger messages stay off the mine
 		Rend(Obj("Mesh", mine));
 		Add<Light>(Obj("Point light", mine));
 		Prefab(mine);

@@ -380,6 +380,7 @@ public static partial class Levels
 		pod.damageMultiplier = damage;
 		pod.radiusMultiplier = scale;
 		pod.shotsPerSecondMultiplier = 1;
+		pod.scatter = 5;
 		return pod;
 	}
 

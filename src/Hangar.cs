@@ -65,7 +65,7 @@ public class Hangar : MonoBehaviour
 		w = Screen.width;
 		h = Screen.height;
 
-		if (mainMenu.menuMode == "hangar")
+		if (mainMenu.menuMode == "hangar" && shipMesh)
 			HangarMenu ();
 	}
 
@@ -290,6 +290,7 @@ public class Hangar : MonoBehaviour
 					config.componentNos [component] = i;
 					component = 999;
 					config.RefreshComponents ();
+					break;
 				}
 			}
 			else
@@ -435,6 +436,7 @@ public class Hangar : MonoBehaviour
 						config.weaponNos[weaponSlot] [weaponComponent + 1] = i;
 						weaponComponent = 999;
 						config.RefreshComponents ();
+						break;
 					}
 				}
 				else
@@ -463,6 +465,7 @@ public class Hangar : MonoBehaviour
 						config.secondaryNos[secondarySlot] [weaponComponent + 1] = i;
 						weaponComponent = 999;
 						config.RefreshComponents ();
+						break;
 					}
 				}
 				else

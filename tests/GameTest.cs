@@ -52,6 +52,14 @@ public abstract class GameTest : IDisposable {
 		return done();
 	}
 
+	// Logs in from the main menu and waits for the site's answer.
+	protected void Login(string name, string password) {
+		int answers = log.Count(l => l.StartsWith("Form Text"));
+		Run("type 0 " + name, "type 1 " + password, "click Login");
+		WaitFor(() => log.Count(l => l.StartsWith("Form Text")) > answers);
+		Host.Frames(3);
+	}
+
 	protected static string Screen { get { return string.Join("\n", Host.Screen()); } }
 	protected static Menu Menu { get { return GameObject.FindWithTag("Menu").GetComponent<Menu>(); } }
 	protected static Hangar Hangar { get { return Menu.GetComponent<Hangar>(); } }

@@ -56,4 +56,49 @@ public class MenuTests : GameTest {
 		Host.Frame();
 		Assert.True(a.isPlaying);
 	}
+
+	[Fact]
+	public void J04_ForumLoginCopiesTheSiteConfigsAndIsRemembered() {
+		Boot(withSite: true);
+		File.WriteAllText(SiteFile("configs-1.txt"), "\n\nRaptor|0>0>1>0>1>|0>0>0>|6>|6>|0>0>0>0>0>|5>|\n");
+		Login("pilot", "wrong");
+		Assert.False(Menu.loggedIn);
+		Assert.Contains("[Button] Login", Screen);
+		Login("pilot", "secret");
+		Assert.True(Menu.loggedIn);
+		Assert.False(Menu.fullVersion);
+		Assert.Equal(1, Menu.userID);
+		Assert.True(WaitFor(() => PlayerPrefs.GetString("config2").StartsWith("Raptor|")));
+		Assert.Contains("[Button] Log Out", Screen);
+		Assert.Contains("[Label] CD Key:", Screen);
+		Boot(withSite: true);	// the next start logs in again with the remembered name and password
+		Assert.True(WaitFor(() => Menu.loggedIn));
+		Run("click Log Out");
+		Assert.False(Menu.loggedIn);
+		Assert.True(Menu.fullVersion);
+		Run("click Register");
+		Assert.Contains(Host.OpenedUrls, u => u.Contains("mode=register"));
+	}
+
+	[Fact]
+	public void J05_CdKeyUpgradeIsRefused() {
+		Boot(withSite: true);
+		Login("pilot", "secret");
+		Run("type 0 ABCD-1234", "click Upgrade");
+		Assert.True(WaitFor(() => Screen.Contains("This key is invalid")));
+		Run("click OK");
+		Assert.DoesNotContain("This key is invalid", Screen);
+		Assert.False(Menu.fullVersion);
+	}
+
+	[Fact]
+	public void J22_KongregateScoresAreSentOnceThePageLoadedTheApi() {
+		Boot();
+		Assert.Contains(log, l => l.StartsWith("ExternalEval:") && l.Contains("OnKongregateAPILoaded"));
+		Kongregate.SubmitStatistic("Score", 5);
+		Assert.DoesNotContain(log, l => l.StartsWith("ExternalCall"));
+		Run("page MainMenu OnKongregateAPILoaded user");
+		Kongregate.SubmitStatistic("Score", 5);
+		Assert.Contains(log, l => l.StartsWith("ExternalCall") && l.Contains("kongregate.stats.submit"));
+	}
 }

@@ -78,7 +78,7 @@ namespace UnityEngine {
 		public static int GetInt(string key) { object v; return Prefs.TryGetValue(key, out v) && v is int ? (int)v : 0; }
 		public static string GetString(string key) { object v; return Prefs.TryGetValue(key, out v) && v is string ? (string)v : ""; }
 		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetString(string key, string value) { Set(key, value); }
+		public static void SetString(string key, string value) { Set(key, value ?? ""); }
 		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
 	}
 

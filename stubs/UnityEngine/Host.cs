@@ -91,7 +91,7 @@ namespace UnityEngine {
 		}
 
 		public static void Reset() {
-			foreach (GameObject g in GameObject.all.ToArray()) g.destroyed = true;
+			foreach (GameObject g in GameObject.all.ToArray()) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
 			GameObject.all.Clear();
 			levels.Clear(); pendingAwake.Clear(); destroyQueue.Clear(); coroutines.Clear();
 			pendingLevel = -1; inFrame = building = false;
