@@ -5,6 +5,9 @@ using UnityEngine;
 
 public static class Commands
 {
+	// Real time a frame of "wait" takes (ms), so that web requests can answer meanwhile; the console sets it.
+	public static int frameSleep;
+
 	public const string Help = "commands:\n"
 		+ "  click <text>           click the button (or toggle) drawn with that text\n"
 		+ "  type <n> <text>        type text into text field number n (draw order, from 0)\n"
@@ -66,7 +69,11 @@ public static class Commands
 			Host.Frame();
 			break;
 		case "wait":
-			Host.Frames(args.Length > 0 ? int.Parse(args[0]) : 1);
+			for (int i = args.Length > 0 ? int.Parse(args[0]) : 1; i > 0; i--)
+			{
+				Host.Frame();
+				System.Threading.Thread.Sleep(frameSleep);
+			}
 			break;
 		case "screen":
 			foreach (string s in Host.Screen())

@@ -7,6 +7,7 @@ public static class Program
 	public static void Main()
 	{
 		Host.Output = Console.WriteLine;
+		Commands.frameSleep = 2;
 		Levels.Register();
 		Host.Start();
 		Host.Frames(2);

@@ -71,4 +71,26 @@ public class HangarTests : GameTest {
 		Assert.Equal("MenuBackground", Application.loadedLevelName);
 		Assert.Equal("hangar", Menu.menuMode);
 	}
+
+	[Fact]
+	public void J20_ShipDesignTutorialFollowsTheHangarActions() {
+		Boot();
+		Run("click Tutorial", "click Ship Design");
+		Host.Frame();
+		Assert.Contains("[Label] T", Screen);
+		Assert.DoesNotContain("[Label] This screen", Screen);
+		Assert.True(WaitFor(() => Screen.Contains("[Label] This screen allows you to configure your ship.")));
+		Run("click 2: Empty Slot");
+		Assert.True(WaitFor(() => Screen.Contains("[Label] Now select one of the other options.")));
+		Run("click Autocannon");
+		Assert.True(WaitFor(() => Screen.Contains("[Label] Good. You can also customize the weapon")));
+		Run("click standard ammo");
+		Assert.True(WaitFor(() => Screen.Contains("[Label] Now select the component you want.")));
+		Run("click explosive ammo");
+		Assert.True(WaitFor(() => Screen.Contains("[Label] Hit done to finish")));
+		Run("click Done");
+		Assert.True(WaitFor(() => Screen.Contains("[Label] That covers the basics")));
+		Assert.True(WaitFor(() => Screen.Contains("[Label] Saving in the first slot"), 1000));
+		Assert.Null(Menu.GetComponent<HangarTutorial>());
+	}
 }

@@ -101,4 +101,31 @@ public class MenuTests : GameTest {
 		Kongregate.SubmitStatistic("Score", 5);
 		Assert.Contains(log, l => l.StartsWith("ExternalCall") && l.Contains("kongregate.stats.submit"));
 	}
+
+	[Fact]
+	public void J26_CampaignMapLoadsTheLevelOfAnActiveMarker() {
+		Boot();
+		Run("mode campaign");
+		Assert.Equal("CampaignBackground", Application.loadedLevelName);
+		Assert.Contains("[Button] LS-Nebula", Screen);
+		Assert.DoesNotContain("[Button] Outer Rim", Screen);
+		Run("click SB-Nebula");
+		Host.Frames(2);
+		Assert.Equal("SB-Nebula", Application.loadedLevelName);
+		Assert.Equal("campaign", Menu.prevMenu);
+	}
+
+	[Fact]
+	public void J27_LaboratoryResearchStatesComeFromPlayerPrefs() {
+		Boot();
+		Technology[] techs = Menu.GetComponent<LabMenu>().techs;
+		Assert.Equal(new[] { "researched", "available", "unavailable", "available" }, techs.Select(t => t.researchState));
+		Assert.Equal(1, PlayerPrefs.GetInt("Basic Weapons"));
+		PlayerPrefs.SetInt("Beam Physics", 1);
+		Boot();
+		techs = Menu.GetComponent<LabMenu>().techs;
+		Assert.Equal(new[] { "researched", "researched", "available", "available" }, techs.Select(t => t.researchState));
+		Run("mode laboratory");
+		Assert.Contains("[Button] Unresearched", Screen);
+	}
 }

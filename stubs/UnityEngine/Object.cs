@@ -43,9 +43,9 @@ namespace UnityEngine {
 				go.transform.SetParentRaw(null);
 				MarkDestroyed(go);
 			} else {
-				obj.destroyed = true;
 				Component c = obj as Component;
-				if (c != null && c.go != null) c.go.components.Remove(c);
+				if ((object)c != null && c.go != null) c.go.components.Remove(c);
+				obj.destroyed = true;
 			}
 		}
 		static void MarkDestroyed(GameObject go) {

@@ -1,0 +1,60 @@
+// Jobs of the multiplayer screen and the hosted games (single process: joining players are simulated).
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class MultiplayerTests : GameTest {
+	void HostGame(string level) {
+		Run("click Multiplayer", "type 0 Arena", "type 1 no rules", "click " + level, "click Host");
+		Host.Frames(2);
+	}
+
+	[Fact]
+	public void J23_HostedGameIsListedAndJoinConnects() {
+		Boot();
+		HostGame("DM-Nebula");
+		Assert.True(Network.isServer);
+		Assert.Equal("DM-Nebula", Application.loadedLevelName);
+		Assert.Equal("Arena", GameSettings.serverTitle);
+		Assert.Contains("Server registered the game at the masterserver.", log);
+		Run("click Disconnect", "mode main", "click Multiplayer");
+		Assert.Contains("[Label] Arena (1/8) no rules", Screen);
+		Run("click Join");
+		Host.Frames(2);
+		Assert.Contains(log, l => l.StartsWith("Failed to connect to"));
+		Assert.Equal(NetworkPeerType.Disconnected, Network.peerType);
+	}
+
+	[Fact]
+	public void J24_DeathmatchSpawnsScoresAndTracksPlayers() {
+		Boot();
+		HostGame("DM-Nebula");
+		Run("click Respawn");
+		Host.Frames(2);
+		MultiPlayer game = GameObject.FindWithTag("WorldScript").GetComponent<MultiPlayer>();
+		PlayerController me = game.players[0];
+		Assert.Equal(Menu.transform.Find("MultiConfig0").GetComponent<PlayerConfig>(), me.config);
+		Assert.Contains(log, l => l.StartsWith("Created Crosshair"));
+		Assert.DoesNotContain("[Button] Respawn", Screen);
+		game.AddScore(1, 0);
+		Run("join", "hold scoreboard");
+		Assert.Contains("[Button] unnamed: 1", Screen);
+		Assert.Contains("[Label] Connections: 1", Screen);
+		Assert.Contains("A player has connected.", log);
+		Run("release scoreboard", "leave 1");
+		Assert.Contains("RemovePlayer 1", log);
+		Assert.Contains("[Label] Connections: 0", Screen);
+	}
+
+	[Fact]
+	public void J25_CoopSpawnsEnemiesAndPutsPlayersOnTheAlliesSide() {
+		Boot();
+		HostGame("Coop-Nebula");
+		Run("click Respawn");
+		Host.Frames(100);
+		Transform enemies = GameObject.FindWithTag("WorldScript").transform.Find("enemies");
+		Assert.True(enemies.childCount > 0);
+		Run("join");
+		Assert.Contains("A player has connected.", log);
+	}
+}
