@@ -21,7 +21,7 @@ public class LastStand : SinglePlayer {
 			
 				lastSpawn = Time.time;
 			}
-			if (currentWave > nextWave && !bossFight) {				
+			if (currentWave > nextWave && !bossFight && w < waves.Length) {				
 				if (waves[w].bosses.Length > 0) {
 					bossFight = true;
 

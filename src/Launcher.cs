@@ -27,7 +27,7 @@ public class Launcher : Weapon
 	    }
 	    if(Network.isServer) {
 		    NetworkViewID viewID = Network.AllocateViewID();
-		    networkView.RPC("SpawnMissileRPC", RPCMode.Others, spawnPoint, spawnVel, viewID);
+		    networkView.RPC("SpawnMissileRPC", RPCMode.All, spawnPoint, spawnVel, viewID);
 	    }
 	    base.Shoot();//do the shelling
     }
