@@ -67,4 +67,51 @@ public class LevelTests : GameTest {
 		Assert.Equal("MenuBackground", Application.loadedLevelName);
 		Assert.Contains("[Button] Survival", Screen);
 	}
+
+	static void ShootDownEnemies() {
+		Host.Frames(2);	// spawned enemies start
+		foreach (Transform e in World.transform.Find("enemies"))
+			e.GetComponent<Character>().currentHealth = 0;
+	}
+
+	[Fact]
+	public void J18_MovementTutorialAdvancesWithThePlayersActions() {
+		Boot();
+		Run("click Tutorial", "click Movement", "mouse 512 50");
+		Assert.True(WaitFor(() => Screen.Contains("[Button] Follow the path between the markers.")));
+		Run("axis Vertical 1");
+		Assert.True(WaitFor(() => Screen.Contains("[Button] Press Shift and a movment key to boost."), 1000));
+		Run("axis Vertical 0", "press Boost");
+		Assert.Contains("[Button] You can change camera mode", Screen);
+		Run("press Fire3");
+		Assert.Contains("[Button] Now the camera is fixed", Screen);
+		Assert.True(WaitFor(() => Screen.Contains("[Button] There is a minimap"), 300));
+		Player.transform.position = new Vector3(600, 40, -900);	// flown to the minimap's marker
+		Host.Frames(3);
+		Assert.Equal("tutorial", Menu.menuMode);
+		Assert.Contains("[Button] Ship Design", Screen);
+	}
+
+	[Fact]
+	public void J19_ShootingTutorialWalksThroughTargetWavesAndWeapons() {
+		Boot();
+		Run("click Tutorial", "click Shooting");
+		Assert.Contains("[Button] Aim at the target and click to fire.", Screen);
+		((ShootTutorial)World).firstTarget.GetComponent<Character>().currentHealth = 0;
+		Assert.True(WaitFor(() => Screen.Contains("[Button] Enemies incoming:")));
+		Assert.True(WaitFor(() => Enemies > 0, 400));
+		ShootDownEnemies();
+		Assert.True(WaitFor(() => Screen.Contains("[Button] Switch to the flamethrower by pressing 2")));
+		Run("press Weapon2");
+		Assert.True(WaitFor(() => Enemies > 0));
+		ShootDownEnemies();
+		Assert.True(WaitFor(() => Screen.Contains("[Button] Switch secondary weapon to missiles")));
+		Run("press SwitchSecondary");
+		Assert.Contains("[Button] Fire missiles by right clicking", Screen);
+		ShootDownEnemies();
+		Assert.True(WaitFor(() => Screen.Contains("[Button] Charge your shockwave core")));
+		ShootDownEnemies();
+		Assert.True(WaitFor(() => Screen.Contains("[Button] Well done. Returning to menu in:")));
+		Assert.True(WaitFor(() => Menu.menuMode == "tutorial", 300));
+	}
 }
