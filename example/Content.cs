@@ -392,7 +392,7 @@ public static partial class Levels
 
 	static GameObject Ship()
 	{
-		GameObject g = new GameObject("Xenoraptor");
+		GameObject g = new GameObject("Ship");
 		g.tag = "Player";
 		Frame(g);
 		PlayerController p = Add<PlayerController>(g);

@@ -7,11 +7,11 @@ public static class Program
 	public static void Main()
 	{
 		Host.Output = Console.WriteLine;
-		Commands.frameSleep = 2;
+		Commands.frameSleep = 20;
 		Levels.Register();
 		Host.Start();
 		Host.Frames(2);
-		Console.WriteLine("XenoRaptor: type help for the commands.");
+		Console.WriteLine("Type help for the commands.");
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{

@@ -11,7 +11,7 @@ public class MultiplayerMenu : MonoBehaviour
 {
 	public bool showGUI = false;
 	public string[] levels = new string[0];	// the multiplayer levels a server can host
-	private string title = "XenoRaptor Game";
+	private string title = "My Game";
 	private string description = String.Empty;
 	private string password = String.Empty;
 	private string port = "25000";

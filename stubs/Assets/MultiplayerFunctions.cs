@@ -6,7 +6,7 @@ public class MultiplayerFunctions {
 	static MultiplayerFunctions sp;
 	public static MultiplayerFunctions SP { get { if (sp == null) sp = new MultiplayerFunctions(); return sp; } }
 
-	public string gameType = "XenoRaptor";
+	public string gameType = "SpaceShooter";
 
 	public void RegisterHost(string title, string description) {
 		MasterServer.RegisterHost(gameType, title, description);
