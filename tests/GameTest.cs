@@ -39,6 +39,15 @@ public abstract class GameTest : IDisposable {
 		Host.Frames(2);
 	}
 
+	// The ship designed in the hangar, flown in the test flight level.
+	protected void TestFlight(params string[] hangarClicks) {
+		Boot();
+		Run("click Hangar");
+		Run(hangarClicks);
+		Run("click Test");
+		Host.Frames(3);
+	}
+
 	protected static void Run(params string[] lines) {
 		foreach (string l in lines) Commands.Run(l);
 	}
@@ -61,6 +70,7 @@ public abstract class GameTest : IDisposable {
 	}
 
 	protected static string Screen { get { return string.Join("\n", Host.Screen()); } }
+	protected static WorldScript World { get { return GameObject.FindWithTag("WorldScript").GetComponent<WorldScript>(); } }
 	protected static Menu Menu { get { return GameObject.FindWithTag("Menu").GetComponent<Menu>(); } }
 	protected static Hangar Hangar { get { return Menu.GetComponent<Hangar>(); } }
 	protected static PlayerController Player { get { return GameObject.FindWithTag("Player").GetComponent<PlayerController>(); } }

@@ -4,7 +4,6 @@ using UnityEngine;
 using Xunit;
 
 public class LevelTests : GameTest {
-	static WorldScript World { get { return GameObject.FindWithTag("WorldScript").GetComponent<WorldScript>(); } }
 	static int Enemies { get { return World.transform.Find("enemies").childCount; } }
 
 	void Survival(string map, bool withSite = false) {
@@ -42,7 +41,7 @@ public class LevelTests : GameTest {
 	}
 
 	[Fact]
-	public void J17_DeathShowsTheWaveAndScore() {
+	public void SurvivalDeathShowsTheWaveAndScore() {
 		Survival("Nightmare");
 		Player.currentHealth = 0;
 		Host.Frames(3);

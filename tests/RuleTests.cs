@@ -4,14 +4,6 @@ using UnityEngine;
 using Xunit;
 
 public class RuleTests : GameTest {
-	void TestFlight(params string[] hangarClicks) {
-		Boot();
-		Run("click Hangar");
-		Run(hangarClicks);
-		Run("click Test");
-		Host.Frames(3);
-	}
-
 	[Fact]
 	public void DamageTypesFillTheirPoolsScaledByResistance() {
 		TestFlight();
