@@ -68,6 +68,10 @@ public class CombatTests : GameTest {
 		Vector3 cross = Player.Crosshair.transform.position;
 		Run("mouse 800 384");
 		Assert.True(Player.Crosshair.transform.position.x > cross.x + 200);	// the crosshair follows the mouse
+		Run("mouse 1000 700");
+		Transform head = Player.transform.Find("Torso/Neck1/Neck2/Neck3/Neck4/Neck5");
+		Vector3 look = Player.Crosshair.transform.position - head.position;
+		Assert.True(Vector3.Angle(head.forward, look) < Vector3.Angle(Player.transform.forward, look) - 1);	// the head leads the turn
 		Run("hold Fire1");
 		Assert.True(Player.currentHeat > 0);
 		Run("wait 10");
