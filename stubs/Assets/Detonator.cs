@@ -4,14 +4,14 @@
 using UnityEngine;
 
 public class Detonator : MonoBehaviour {
-	public float size = 10f;
-	public Color color = Color.white;
-	public float detail = 1f;
-	public float duration = 3f;
-	public float destroyTime = 7f;
-	public bool autoCreateShockwave = true;
-	public bool autoCreateSmoke = true;
-	public bool autoCreateGlow = true;
+	public float size;
+	public Color color;
+	public float detail;
+	public float duration;
+	public float destroyTime = 2f;
+	public bool autoCreateShockwave;
+	public bool autoCreateSmoke;
+	public bool autoCreateGlow;
 	public bool lightning;
 	public Material fireballAMaterial;
 	public Material fireballBMaterial;
