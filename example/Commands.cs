@@ -10,6 +10,7 @@ public static class Commands
 
 	public const string Help = "commands:\n"
 		+ "  click <text>           click the button (or toggle) drawn with that text\n"
+		+ "  click#<n> <text>       click the nth one drawn with that text, from 1 in the screen's order\n"
 		+ "  type <n> <text>        type text into text field number n (draw order, from 0)\n"
 		+ "  hover <text>           move the mouse over the control with that text (its tooltip shows)\n"
 		+ "  press <button>         press and let go an input button (Fire1, Fire2, Fire3, Jump, Boost, Weapon1..3,\n"
@@ -18,7 +19,9 @@ public static class Commands
 		+ "  axis <name> <value>    set an axis (Horizontal, Vertical, Mouse ScrollWheel)\n"
 		+ "  mouse <x> <y>          move the mouse (screen pixels, 0,0 bottom left; the screen is 1024x768)\n"
 		+ "  wait <n>               run n frames (50 frames a second)\n"
-		+ "  screen                 print what the last frame drew, then the messages printed since the last screen\n"
+		+ "  screen                 print what the last frame drew (a texture or label placed at a rectangle with its\n"
+		+ "                         left,top and width x height, GUI pixels from the top left), then the messages printed\n"
+		+ "                         since the last screen\n"
 		+ "  page <object> <method> [arg]  call into the game as the web page would\n"
 		+ "  join / leave <n>       a network player joins / player n leaves\n"
 		+ "  mode <menu mode>       set the main menu's mode (e.g. campaign, laboratory: no button leads there)\n"
@@ -32,13 +35,16 @@ public static class Commands
 		string cmd = space < 0 ? line : line.Substring(0, space);
 		string rest = space < 0 ? "" : line.Substring(space + 1).Trim();
 		string[] args = rest.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		int nth = 1;
+		if (cmd.StartsWith("click#") && int.TryParse(cmd.Substring(6), out nth))
+			cmd = "click";
 		switch (cmd)
 		{
 		case "":
 		case "#":
 			break;
 		case "click":
-			if (!Host.Click(rest))
+			if (!Host.Click(rest, nth))
 				Host.Print("(no button \"" + rest + "\")");
 			Host.Frame();
 			break;

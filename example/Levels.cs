@@ -349,7 +349,7 @@ public static partial class Levels
 	{
 		BeamAmmo b = Part<BeamAmmo>(p, name, demo, name + " beam.");
 		b.weapName = weapName;
-		b.heat = 60;
+		b.heat = 120;
 		b.damage = 150;
 		b.damageType = damageType;
 		b.beamEffect = Tex(name + " beam");

@@ -26,6 +26,7 @@ public class BombDrone : AICharacter
             explosionObjectDuration *= 1.5f;
             explosionVolume = 1;
             RemoveMe();
+            return;
         }
         base.OnCollisionEnter(Other);
     }

@@ -352,7 +352,7 @@ public class Character : MonoBehaviour
         // colliders is processed once per collider.
         foreach(Collider col in overlapped)
         {
-            if (col.gameObject.GetComponent<Hitbox>() && col != this)
+            if (col.gameObject.GetComponent<Hitbox>() && col != collider)
             {
                 Hitbox h = col.gameObject.GetComponent<Hitbox>();
 

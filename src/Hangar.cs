@@ -273,6 +273,8 @@ public class Hangar : MonoBehaviour
         }
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
+		if (component == 999)
+			return;
 
 		for (int i = 0; i < components[component].Length; i ++)
 		{
@@ -492,6 +494,8 @@ public class Hangar : MonoBehaviour
         }
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
+		if (!editWeaponBase)
+			return;
 		
 		if (weaponSlot != 999)
 		{
@@ -623,6 +627,7 @@ public class Hangar : MonoBehaviour
 				checkDemo = true;
 		}
 		config.specialAbility = specialAbilities [config.componentNos [4]];
+		config.RefreshComponents ();
 		if (!config.specialAbility.inDemo && !mainMenu.fullVersion)
 			checkDemo = true;
 		

@@ -214,6 +214,7 @@ public class Menu : MonoBehaviour
 			if (GUILayout.Button (new GUIContent("Tutorial","Learn how to play."),GUILayout.Width(300),GUILayout.Height(30)))
 			{
 				menuMode = "tutorial";
+				prevMenu = "main";
 			}
 			
 			GUILayout.Space(10);

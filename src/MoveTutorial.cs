@@ -52,8 +52,9 @@ public class MoveTutorial : SinglePlayer {
 			stage = 6;
 		}
 		
-		if (stage == 7) {
+		if (stage == 7 & !finished) {
 			mainMenu.menuMode = "tutorial";
+			finished = true;
 		}
 	}
 	

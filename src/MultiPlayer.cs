@@ -105,6 +105,7 @@ public class MultiPlayer : WorldScript {
 			GameObject.FindWithTag("MainCamera").GetComponent<PlayerCamera>().SetTarget(newPlayer);
 			NetworkViewID idc = Network.AllocateViewID();
 			CreateCrosshair(Network.player, idc);
+			newPlayer.Crosshair = crosshairs[playerNo];
 			networkView.RPC("CreateCrosshair", RPCMode.Others, Network.player, idc);
 		} else {
 			AssignFaction(tempPlayer);

@@ -59,8 +59,9 @@ public class ShootTutorial : SinglePlayer {
 			stage = 8;
 			timer = 3;
 		}
-		if(stage == 8 && timer <= 0){
+		if(stage == 8 && timer <= 0 && !finished){
 			mainMenu.menuMode = "tutorial";
+			finished = true;
 		}
 	}
 	

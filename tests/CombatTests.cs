@@ -47,7 +47,7 @@ public class CombatTests : GameTest {
 	[Fact]
 	public void J10_FlyingMovesBoostsHeatsAndShowsTheHud() {
 		Boot();
-		Run("click Hangar", "click Test", "wait 3");
+		Run("click Hangar", "click 2: Empty Slot", "click Particle Beam", "click Done", "click Test", "wait 3");
 		Assert.True(Menu.relativeMovement);	// the chase camera first
 		Run("press Fire3");
 		Assert.False(Menu.relativeMovement);
@@ -77,9 +77,9 @@ public class CombatTests : GameTest {
 		Run("wait 10");
 		Run("release Fire1", "wait 50");
 		Assert.True(Player.currentHeat <= 0);	// cooled down
-		Player.addHeat(Player.config.heatCapacity + 1);	// no example weapon outheats the cooling: staged
-		Run("hold Fire1");
-		Assert.True(Player.overheated);
+		Run("press Weapon2", "hold Fire1");	// the beam heats faster than the ship cools
+		Assert.True(Until(() => Player.overheated, 400));
+		Run("wait 1");
 		Assert.False(Player.Primary.shooting);
 		Run("release Fire1", "wait 60");
 		Assert.False(Player.overheated);
@@ -139,7 +139,7 @@ public class CombatTests : GameTest {
 	[Fact]
 	public void J12_SecondariesLaunchMissilesLayMinesAndTeleportBearsOnALock() {
 		FixedCameraFlight("click Empty Slot", "click Mines", "click Done");
-		Run("wait 60", "hold Fire2", "wait 20", "release Fire2");
+		Run("mouse 512 700", "wait 60", "hold Fire2", "wait 20", "release Fire2");
 		Assert.Equal(2, All<Missile>().Count);
 		Assert.Contains("[Label] Missiles: ", Screen);
 		Run("press SwitchSecondary");
@@ -270,6 +270,7 @@ public class CombatTests : GameTest {
 		float health = Player.currentHealth;
 		Assert.True(Until(() => !bomber, 1000));	// it rams the ship and blows up
 		Assert.True(Player.currentHealth < health - 50);
+		Assert.Equal(World.currentEnemies, Enemies.Count);	// counted dead once
 		Player.invulnerable = true;	// the drones now keep off; gunships do not
 		Assert.True(Until(() => Enemies.Any(e => e is AISharpShooter), 3000));	// one of the wave's three kinds, picked at random
 		AISharpShooter gunship = Enemies.OfType<AISharpShooter>().First();

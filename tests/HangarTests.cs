@@ -5,13 +5,17 @@ using UnityEngine;
 using Xunit;
 
 public class HangarTests : GameTest {
+	static string Stats { get { return Host.Screen().First(l => l.StartsWith("[Box] Health")); } }
+
 	[Fact]
 	public void J06_PickingPartsChangesTheStatsAndTheDemoGreysPartsOut() {
 		Boot(withSite: true);
 		Run("click Hangar", "click Head");
 		Assert.Contains("[Button] Owl Head", Screen);
-		Assert.Contains("View Distance: / 750", Screen);
-		Run("click Owl Head");
+		Assert.Contains("Health: / 350 / View Distance: / 650", Screen);	// the start values with the parts'
+		Run("click close");
+		Assert.DoesNotContain("[Button] Owl Head", Screen);
+		Run("click Head", "click Owl Head");
 		Assert.Contains("Health: / 325 / View Distance: / 900", Screen);
 		Run("click Torso", "click Heavy Torso");
 		Assert.Contains("Health: / 525", Screen);
@@ -32,7 +36,9 @@ public class HangarTests : GameTest {
 	[Fact]
 	public void J07_WeaponSlotIsConfiguredFromItsModules() {
 		Boot();
-		Run("click Hangar", "click 2: Empty Slot", "click Autocannon");
+		Run("click Hangar", "click 2: Empty Slot", "click close");
+		Assert.DoesNotContain("[Window] Select Weapon", Screen);
+		Run("click 2: Empty Slot", "click Autocannon");
 		Assert.Contains("[Window] Configure Weapon", Screen);
 		Run("click standard ammo");
 		Assert.Contains("[Window] Select Component", Screen);
@@ -48,10 +54,17 @@ public class HangarTests : GameTest {
 		Run("click Hangar", "click Save", "type 0 Brawler", "click save");
 		string saved = PlayerPrefs.GetString("config0");
 		Assert.StartsWith("Brawler|", saved);
-		Run("click 1: Autocannon", "click Sprayer", "click Load", "click load");
+		Run("click 1: Autocannon", "click Sprayer", "click Save", "type 3 Sprayer", "click#4 save");	// slot 3
+		Assert.StartsWith("Sprayer|", PlayerPrefs.GetString("config3"));
+		string stats = Stats;
+		Run("click Load", "click load");
 		Assert.Equal("Autocannon", Hangar.config.weapons[0].weaponBase.name);
-		Run("click Save", "click x");
+		Run("click Load", "click#4 load");
+		Assert.Equal("Sprayer", Hangar.config.weapons[0].weaponBase.name);
+		Assert.Equal(stats, Stats);	// the same ship, the same stats
+		Run("click Save", "click x", "click#4 x");
 		Assert.Equal("", PlayerPrefs.GetString("config0"));
+		Assert.Equal("", PlayerPrefs.GetString("config3"));
 		Run("click Cancel", "click Back");
 		Login("pilot", "secret");
 		Run("click Hangar", "click Save", "click save");
@@ -62,7 +75,9 @@ public class HangarTests : GameTest {
 	[Fact]
 	public void J09_TestFlightFliesTheDesignedShipAndReturns() {
 		Boot();
-		Run("click Hangar", "click Space: Shockwave", "click Shield", "click Test");
+		Run("click Hangar", "click Space: Shockwave", "click Shield");
+		string stats = Stats;
+		Run("click Test");
 		Host.Frames(3);
 		Assert.Equal("SB-Nebula", Application.loadedLevelName);
 		Assert.NotNull(Player.GetComponent<Shield>());
@@ -70,6 +85,7 @@ public class HangarTests : GameTest {
 		Host.Frames(2);
 		Assert.Equal("MenuBackground", Application.loadedLevelName);
 		Assert.Equal("hangar", Menu.menuMode);
+		Assert.Equal(stats, Stats);
 	}
 
 	[Fact]

@@ -65,6 +65,9 @@ public class LevelTests : GameTest {
 		Host.Frames(2);
 		Assert.Equal("MenuBackground", Application.loadedLevelName);
 		Assert.Contains("[Button] Survival", Screen);
+		Run("click Tutorial", "click Back");	// J01's Tutorial and Back, after a game
+		Assert.Equal("main", Menu.menuMode);
+		Assert.Equal(1, Time.timeScale);
 	}
 
 	static void ShootDownEnemies() {
@@ -76,9 +79,9 @@ public class LevelTests : GameTest {
 	[Fact]
 	public void J18_MovementTutorialAdvancesWithThePlayersActions() {
 		Boot();
-		Run("click Tutorial", "click Movement", "mouse 512 50");
+		Run("click Tutorial", "click Movement", "mouse 512 50");	// behind the ship: it turns around
 		Assert.True(WaitFor(() => Screen.Contains("[Button] Follow the path between the markers.")));
-		Run("axis Vertical 1");
+		Run("mouse 512 600", "axis Vertical 1");
 		Assert.True(WaitFor(() => Screen.Contains("[Button] Press Shift and a movment key to boost."), 1000));
 		Run("axis Vertical 0", "press Boost");
 		Assert.Contains("[Button] You can change camera mode", Screen);
@@ -89,6 +92,8 @@ public class LevelTests : GameTest {
 		Host.Frames(3);
 		Assert.Equal("tutorial", Menu.menuMode);
 		Assert.Contains("[Button] Ship Design", Screen);
+		Run("click#2 Back");	// the tutorial menu's own
+		Assert.Equal("main", Menu.menuMode);
 	}
 
 	[Fact]
@@ -112,5 +117,7 @@ public class LevelTests : GameTest {
 		ShootDownEnemies();
 		Assert.True(WaitFor(() => Screen.Contains("[Button] Well done. Returning to menu in:")));
 		Assert.True(WaitFor(() => Menu.menuMode == "tutorial", 300));
+		Run("click Ship Design");
+		Assert.Equal("hangar", Menu.menuMode);
 	}
 }

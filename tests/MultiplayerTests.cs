@@ -44,6 +44,11 @@ public class MultiplayerTests : GameTest {
 		Run("release scoreboard", "leave 1");
 		Assert.Contains("RemovePlayer 1", log);
 		Assert.Contains("[Label] Connections: 0", Screen);
+		Run("press Fire3");	// the fixed camera, then death and a new ship
+		me.currentHealth = 0;
+		Host.Frames(2);
+		Run("click Respawn");
+		Assert.NotNull(game.players[0].Crosshair);
 	}
 
 	[Fact]

@@ -39,22 +39,29 @@ namespace UnityEngine {
 		public static GUISkin skin { get { return currentSkin; } set { currentSkin = value ?? defaultSkin; } }
 		public static string tooltip { get { return tip; } }
 
-		// A control drawn this frame: kind (with a text field's number), text, tooltip.
+		// A control drawn this frame: kind (with a text field's number), text, tooltip, and where a texture or label lies.
 		internal class Drawn {
-			public string kind, text, tip;
+			public string kind, text, tip, place;
 		}
 		internal static List<Drawn> drawn = new List<Drawn>(), lastDrawn = new List<Drawn>();
 		internal static string click, hover;
+		internal static int clickNth;
 		internal static Dictionary<int, string> typed = new Dictionary<int, string>();
-		static int fields;
+		static int fields, seen;
+		static float left, top;	// the open groups' offset
+		static Stack<Rect> groups = new Stack<Rect>();
 
 		internal static void Record(string kind, string text, string tooltip) {
 			drawn.Add(new Drawn { kind = kind, text = text ?? "", tip = tooltip ?? "" });
 		}
-		// True once for the host's click on a control with this text.
+		static void Record(string kind, string text, Rect r) {
+			Record(kind, text, null);
+			drawn[drawn.Count - 1].place = string.Format("at {0:F0},{1:F0} size {2:F0}x{3:F0}", left + r.x, top + r.y, r.width, r.height);
+		}
+		// True once for the host's click on the clickNth control (from 1) drawn this frame with this text.
 		internal static bool Clicked(string kind, string text, string tooltip) {
 			Record(kind, text, tooltip);
-			if (click == null || click != text) return false;
+			if (click == null || click != text || ++seen < clickNth) return false;
 			click = null;
 			return true;
 		}
@@ -70,7 +77,9 @@ namespace UnityEngine {
 			return text;
 		}
 		internal static void Begin() {
-			fields = 0;
+			fields = seen = 0;
+			left = top = 0;
+			groups.Clear();
 			drawn = new List<Drawn>();
 			currentSkin = defaultSkin;
 			color = Color.white;
@@ -88,10 +97,10 @@ namespace UnityEngine {
 		}
 		static string TextureName(Texture t) { return t == null ? "(none)" : t.name; }
 
-		public static void Label(Rect position, string text) { Record("Label", text, null); }
-		public static void Label(Rect position, string text, GUIStyle style) { Record("Label", text, null); }
-		public static void Label(Rect position, Texture image) { Record("Texture", TextureName(image), null); }
-		public static void DrawTexture(Rect position, Texture image) { Record("Texture", TextureName(image), null); }
+		public static void Label(Rect position, string text) { Record("Label", text, position); }
+		public static void Label(Rect position, string text, GUIStyle style) { Record("Label", text, position); }
+		public static void Label(Rect position, Texture image) { Record("Texture", TextureName(image), position); }
+		public static void DrawTexture(Rect position, Texture image) { Record("Texture", TextureName(image), position); }
 		public static void Box(Rect position, string text) { Record("Box", text, null); }
 		public static bool Button(Rect position, string text) { return Clicked("Button", text, null); }
 		public static bool Button(Rect position, GUIContent content) { return Clicked("Button", content.text, content.tooltip); }
@@ -106,8 +115,16 @@ namespace UnityEngine {
 			return clientRect;
 		}
 		public static void BringWindowToFront(int windowID) { }
-		public static void BeginGroup(Rect position) { }
-		public static void EndGroup() { }
+		public static void BeginGroup(Rect position) {
+			groups.Push(position);
+			left += position.x;
+			top += position.y;
+		}
+		public static void EndGroup() {
+			Rect g = groups.Pop();
+			left -= g.x;
+			top -= g.y;
+		}
 		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect) { return scrollPosition; }
 		public static void EndScrollView() { }
 	}
@@ -134,9 +151,11 @@ namespace UnityEngine {
 		static partial void EndGui() { GUI.End(); }
 		static partial void ResetGui() { GUI.Reset(); }
 
-		// Clicks the first Button (or selection grid entry) drawn with this text; runs frames until it is taken (at most 3).
-		public static bool Click(string text) {
+		// Clicks the nth Button (or selection grid entry) drawn with this text, from 1 in draw order; runs frames until it
+		// is taken (at most 3).
+		public static bool Click(string text, int nth = 1) {
 			GUI.click = text;
+			GUI.clickNth = nth;
 			for (int i = 0; i < 3 && GUI.click != null; i++) Frame();
 			bool found = GUI.click == null;
 			GUI.click = null;
@@ -159,7 +178,7 @@ namespace UnityEngine {
 			var r = new List<string>();
 			foreach (GUI.Drawn d in GUI.lastDrawn) {
 				string text = Regex.Replace(d.text.Trim(), @"\s*\n\s*", " / ");
-				r.Add("[" + d.kind + "] " + text + (d.tip == "" ? "" : " (tooltip: " + d.tip + ")"));
+				r.Add("[" + d.kind + "] " + text + (d.tip == "" ? "" : " (tooltip: " + d.tip + ")") + (d.place == null ? "" : " " + d.place));
 			}
 			return r;
 		}

@@ -51,8 +51,9 @@ namespace UnityEngine {
 			float m = d.magnitude;
 			return m <= maxDistanceDelta || m == 0 ? target : current + d / m * maxDistanceDelta;
 		}
-		// Turns from's direction towards to's by the given share of the angle between them (an axis at right angles
-		// to from when they point opposite ways), and changes the length linearly.
+		// Turns from's direction towards to's by the given share of the angle between them (when they point opposite
+		// ways, about the upward axis at right angles to from, so a turn in the XZ plane stays in it), and changes the
+		// length linearly.
 		static Vector3 Turn(Vector3 from, Vector3 to, float angleDelta, bool share, float length) {
 			float angle = Angle(from, to);
 			if (share)
@@ -63,7 +64,7 @@ namespace UnityEngine {
 			if (axis.sqrMagnitude < 1e-10f) {
 				if (angle < 90)
 					return from.normalized * length;
-				axis = Cross(from, Math.Abs(from.normalized.x) < 0.9f ? right : up);
+				axis = Math.Abs(from.normalized.y) < 0.9f ? Cross(Cross(from, up), from) : Cross(from, right);
 			}
 			return Quaternion.AngleAxis(angleDelta, axis) * from.normalized * length;
 		}
