@@ -393,7 +393,7 @@ public static partial class Levels
 		Technology warp = Add<Technology>(Obj("Warp Theory", lab));
 		beams.requirements = new Technology[] { basic };
 		singularity.requirements = new Technology[] { beams };
-		warp.requirements = new Technology[] { basic };
+		warp.requirements = new Technology[] { singularity };
 		warp.unlocks = new Module[] { hangar.engines[2] };
 		LabMenu l = Add<LabMenu>(m);
 		l.skin = skin;

@@ -21,7 +21,7 @@ public class AISharpShooter : AICharacter
         {
             // maxRange becomes 65% of a weapon's projectile reach: speed 500 times 2 s of travel
             // gives 650.
-            if (w.projectileSpeed * w.travelTime > maxRange)
+            if ((w.projectileSpeed * w.travelTime) * 0.65f > maxRange)
             {
                 maxRange = (w.projectileSpeed * w.travelTime) * 0.65f;
             }
@@ -64,7 +64,7 @@ public class AISharpShooter : AICharacter
             float angle = Vector3.Angle(Target.rigidbody.velocity, Target.transform.position-transform.position);//angle dealt the speed/direction of target's travel vector and the intersection vector
             
             //actual 3d linecast calculation
-            float collisionTime = (speed * speed) - (projSpeed * projSpeed) - (2 * speed * projSpeed * Mathf.Cos(angle));
+            float collisionTime = (speed * speed) - (projSpeed * projSpeed) - (2 * speed * projSpeed * Mathf.Cos(angle * Mathf.Deg2Rad));
             collisionTime = Mathf.Sqrt(Mathf.Abs(collisionTime));
             float time;
             if (collisionTime > 0)

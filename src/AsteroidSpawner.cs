@@ -17,7 +17,7 @@ public class AsteroidSpawner : MonoBehaviour {
 				
 				o.transform.parent = transform;
 			}
-		} else {
+		} else if ( !Network.isClient ) {
 			for ( int i = 0; i < number; i++ ) {
 				float distance = 6000f * ( 0.1f + Random.value );
 				
@@ -53,6 +53,8 @@ public class AsteroidSpawner : MonoBehaviour {
 		
 		o.GetComponent <Character> ().serverPos = pos;
 		o.transform.position = pos;
+		o.rigidbody.velocity = vel;
+		o.rigidbody.angularVelocity = angVel;
 		
 		if ( o.GetComponent <Asteroid> () ) {
 			o.GetComponent <Asteroid> ().scale = scale;

@@ -36,7 +36,7 @@ public class BeamCannon : Weapon
 				    Explode(hit.point, distanceMultiplier);
 			    }
 			    if(Network.isServer) {
-				    networkView.RPC("Explode", RPCMode.Others, hit.point, distanceMultiplier);
+				    networkView.RPC("Explode", RPCMode.All, hit.point, distanceMultiplier);
 			    }
 
 			    if(hit.rigidbody & !w.singularity) hit.rigidbody.AddForce(transform.forward*(w.damage*charge*distanceMultiplier)*800);

@@ -33,7 +33,7 @@ public class BeamWeapon : Weapon
 						    center = playerController.transform.position;
 					    }
 					    Vector3 dir = center - hit.transform.position;
-					    dir = dir.normalized*w.damage*Time.deltaTime/(Mathf.Log(hit.rigidbody.mass, 1.6F));
+					    dir = dir.normalized*w.damage*Time.deltaTime/(Mathf.Log(Mathf.Max(hit.rigidbody.mass, 1.6F), 1.6F));
 					    hit.transform.position += dir*0.2f;
 					    hit.rigidbody.velocity += dir*10f;
 					    //attach a singularity to the object.

@@ -176,6 +176,7 @@ public class WarpDrive : Booster
 			go.transform.position = transform.position;
 			chargeSound = go.AddComponent<AudioSource>();
 			chargeSound.clip = loopSound;
+			chargeSound.Play();
 			chargeSound.rolloffMode = AudioRolloffMode.Linear;
 			chargeSound.maxDistance = 700;
 			chargeSound.transform.parent = transform;

@@ -47,7 +47,7 @@ public class Chainsaw : MonoBehaviour {
 
 	    if(chopCountDown > 0) {
 		    audio.volume = chopCountDown*5*audioMultiplier;
-		    audio.pitch = chopCountDown/3 + 0.833f * pitchMultiplier;
+		    audio.pitch = (chopCountDown/3 + 0.833f) * pitchMultiplier;
 	    }
 	    chopCountDown -= Time.deltaTime; 
     }

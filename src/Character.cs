@@ -187,7 +187,7 @@ public class Character : MonoBehaviour
             }
             
             //bleed off excess health
-            if ((2 * Time.deltaTime) > (currentHealth - health))
+            if ((2 * Time.deltaTime) < (currentHealth - health))
             {
                 currentHealth -= Time.deltaTime;
             }

@@ -25,7 +25,7 @@ public class EngineConfig : ShipComponent {
 		if(c.controller)
 		{
 			if(c.controller.GetComponent<Booster>())
-				Destroy(c.controller.GetComponent<Booster>());
+				DestroyImmediate(c.controller.GetComponent<Booster>());
 			
 			// Adds the component by type name. The lines below configure it through
 			// GetComponent<Booster>(), so engineScript must name a Booster type.

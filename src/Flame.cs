@@ -27,7 +27,7 @@ public class Flame : Projectile {
 				dest = launcher.transform.position;
 			}
 			Vector3 force = dest - Other.transform.position;
-			force = force.normalized * damage/ Mathf.Log(Other.rigidbody.mass, 1.6f);
+			force = force.normalized * damage/ Mathf.Log(Mathf.Max(Other.rigidbody.mass, 1.6f), 1.6f);
 			Other.transform.position += force * 0.4f;
 			Other.rigidbody.velocity += force * 20;
 		}

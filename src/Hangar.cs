@@ -388,7 +388,7 @@ public class Hangar : MonoBehaviour
 		if (GUILayout.Button ("Back", GUILayout.Width (100)))
 		{
 			editWeaponBase = true;
-			weaponModuleWindowRect = new Rect (hangarX, hangarY, 260, weaponTypes.Length * 25 + 25);
+			weaponModuleWindowRect = new Rect (hangarX, hangarY, 260, secondaryTypes.Length * 25 + 50);
 		}
 		GUILayout.FlexibleSpace ();
 		GUILayout.EndHorizontal ();

@@ -29,7 +29,7 @@ public class LabMenu : MonoBehaviour
 			{
 				foreach (Technology preReq in tech.requirements)
 				{
-					if (preReq.researchState == "available")
+					if (preReq.researchState != "researched")
 						tech.researchState = "unavailable";
 				}
 			}

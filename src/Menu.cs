@@ -567,9 +567,6 @@ public class Menu : MonoBehaviour
 	
 	IEnumerator Login()
     {
-		PlayerPrefs.SetString("username",nameforum);
-		PlayerPrefs.SetString("password",passforum);
-		
 		WWWForm form = new WWWForm();
         form.AddField("myform_hash", hash);
         form.AddField("nameforum", nameforum);
@@ -616,6 +613,12 @@ public class Menu : MonoBehaviour
 			{
 				GetComponent<Menu>().fullVersion = true;
 				GetComponent<Menu>().loggedIn = true;
+			}
+			
+			if (connectionResult == "Connected" || connectionResult == "Registered")
+			{
+				PlayerPrefs.SetString("username",nameforum);
+				PlayerPrefs.SetString("password",passforum);
 			}
 			
 			if (firstLogin && (connectionResult == "Connected" || connectionResult == "Registered"))

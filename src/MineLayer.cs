@@ -7,7 +7,7 @@ public class MineLayer : Weapon {
 
 	public override void Shoot() {
         Vector3 vel = transform.parent.parent.rigidbody.velocity.normalized * w.projectileSpeed;
-		vel = Random.insideUnitSphere * w.scatter * 4f;
+		vel += Random.insideUnitSphere * w.scatter * 4f;
 		vel = new Vector3(vel.x, 0, vel.z);
 
         if (Network.peerType == NetworkPeerType.Disconnected) {

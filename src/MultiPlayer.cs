@@ -223,7 +223,7 @@ public class MultiPlayer : WorldScript {
 			GUI.Label(new Rect(90, 0, 500, 80), "Connection status: Disconnected");
 		} else {
 			int playerNo = int.Parse(Network.player.ToString());
-			if (!players[playerNo]) {
+			if (IsPlayerSlot(playerNo) && !players[playerNo]) {
 				if (GUI.Button(new Rect(Screen.width/2-60, Screen.height/2+5, 120, 40), "Respawn")) {
 					if (Network.isServer) {
 						RequestSpawn(Network.player);

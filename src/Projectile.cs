@@ -155,11 +155,11 @@ public class Projectile : MonoBehaviour {
 					
 					float percentAffected = 1f - ( distance / radius );
 					if ( distance >= radius ) {
-						percentAffected = 1f;
+						percentAffected = 0f;
 					}
 					if ( distance == 0f ) {
 						if ( !c.gameObject.GetComponent <Projectile> () ) {
-							colliderHitbox.ApplyExplosionDamage ( w.explosionDamage, w.explosionDamageType );
+							colliderHitbox.ApplyExplosionDamage ( w.explosionDamage, w.explosionDamageType, playerNo );
 						} else {
 							if ( c.gameObject.GetComponent <Projectile> ().launcher != launcher ) {
 								colliderHitbox.ApplyExplosionDamage ( w.explosionDamage, w.explosionDamageType, playerNo );
@@ -180,7 +180,7 @@ public class Projectile : MonoBehaviour {
 								if ( hit.collider.rigidbody ) {
 									if ( hit.collider == c.collider ) {
 										//linecast to root found same collider, meaning no blockage in line
-										colliderHitbox.ApplyExplosionDamage ( percentAffected * w.explosionDamage, w.explosionDamageType );
+										colliderHitbox.ApplyExplosionDamage ( percentAffected * w.explosionDamage, w.explosionDamageType, playerNo );
 									} else {
 										//if collider has less than 120kg, it is not considered a protector from splash
 										if ( hit.collider.rigidbody.mass < 120f ) {
@@ -311,7 +311,7 @@ public class Projectile : MonoBehaviour {
 				}
 				
 				//black hole dynamics
-				if ( ( Other.gameObject.GetComponent <Character> ().currentHealth > 0 ) && w.singularity ) {
+				if ( Other.gameObject.GetComponent <Character> () && ( Other.gameObject.GetComponent <Character> ().currentHealth > 0 ) && w.singularity ) {
 					GameObject singularityArc;
 							
 					//generate singularity effect component on the other object

@@ -60,10 +60,10 @@ public class RocketBooster : Engine
 						transform.parent.networkView.RPC("StartBoost", RPCMode.Others);
 				}
 
-				turnSpeed = Mathf.Lerp(turnSpeed*speedMultiplier, turnSpeed, 0.8f);
+				float scaledTurnSpeed = Mathf.Lerp(turnSpeed*speedMultiplier, turnSpeed, 0.8f);
 
 				//angular movement
-				actualDirection = Vector3.RotateTowards(lastTargetDirection, targetDirection, turnSpeed * Mathf.Deg2Rad * Time.deltaTime, 1);
+				actualDirection = Vector3.RotateTowards(lastTargetDirection, targetDirection, scaledTurnSpeed * Mathf.Deg2Rad * Time.deltaTime, 1);
 				actualDirection = new Vector3(actualDirection.x, 0, actualDirection.z);
 				
 				transform.parent.transform.forward = actualDirection;

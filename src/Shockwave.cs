@@ -18,6 +18,7 @@ public class Shockwave : SpecialAbility {
 			g.transform.position = transform.position;
 			chargeSound = g.AddComponent<AudioSource>() as AudioSource;
 			chargeSound.clip = loopSound;
+			chargeSound.Play();
 			chargeSound.rolloffMode = AudioRolloffMode.Linear;
 			chargeSound.maxDistance = 700;
 			chargeSound.transform.parent = transform;

@@ -12,8 +12,8 @@ public class Singularity : MonoBehaviour {
 			Vector3 direction = transform.position - Other.transform.position;
 			
 			//effect diminishes very quickly with distance, while being directly proportional to gravity object mass
-			direction = direction.normalized * pullStrength * Time.deltaTime / Mathf.Log ( Other.rigidbody.mass * direction.sqrMagnitude, 1.0033f );
-			if ( direction.sqrMagnitude > 400f * Time.deltaTime ) {
+			direction = direction.normalized * pullStrength * Time.deltaTime / Mathf.Log ( Mathf.Max ( Other.attachedRigidbody.mass * direction.sqrMagnitude, 1.0033f ), 1.0033f );
+			if ( direction.magnitude > 400f * Time.deltaTime ) {
 				direction = direction.normalized * 400f * Time.deltaTime;
 			}
 			

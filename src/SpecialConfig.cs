@@ -22,7 +22,7 @@ public class SpecialConfig : Module {
 		if(c.controller)
 		{
 			if(c.controller.GetComponent<SpecialAbility>())
-				Destroy(c.controller.GetComponent<SpecialAbility>());
+				DestroyImmediate(c.controller.GetComponent<SpecialAbility>());
 			
 			c.controller.gameObject.AddComponent(scriptName);
 			

@@ -16,7 +16,7 @@ public class Turret : MonoBehaviour
 	{
 		foreach (AIProjectileWeapon Weapon in Weapons)
 		{
-			if (Weapon.projectileSpeed*Weapon.travelTime > maxRange)
+			if (Weapon.projectileSpeed*Weapon.travelTime*0.65f > maxRange)
 			{
 				maxRange = Weapon.projectileSpeed*Weapon.travelTime*0.65f;
 			}
@@ -51,7 +51,7 @@ public class Turret : MonoBehaviour
 				float tSpeed = target.rigidbody.velocity.magnitude;
 			
 				float angle = Vector3.Angle(target.rigidbody.velocity, target.transform.position - transform.position);
-				float discriminant = (tSpeed*tSpeed) - (pSpeed*pSpeed) - (2*tSpeed*pSpeed*Mathf.Cos(angle));
+				float discriminant = (tSpeed*tSpeed) - (pSpeed*pSpeed) - (2*tSpeed*pSpeed*Mathf.Cos(angle*Mathf.Deg2Rad));
 			
 				discriminant = Mathf.Sqrt(Mathf.Abs(discriminant));
 			

@@ -98,7 +98,7 @@ public class Weapon : MonoBehaviour {// weapon class for each weapon module in s
 	public virtual float AddAmmo(float a){//add a% ammo returns extra ammo that wont go to gun
         if (ammo + w.maxAmmo * a > w.maxAmmo * playerController.ammoMult)
         {
-            float leftOver = a + ammo - (w.maxAmmo * playerController.ammoMult);
+            float leftOver = a + (ammo - w.maxAmmo * playerController.ammoMult) / w.maxAmmo;
             ammo = w.maxAmmo * playerController.ammoMult;
             return leftOver;
         }

@@ -30,7 +30,7 @@ public class WeaponBase : Module {
 	
 	public virtual void Activate (WeaponConfig w) {
 		if (w.weaponObject.GetComponent<Weapon>()) {
-			Destroy(w.weaponObject.GetComponent<Weapon>());
+			DestroyImmediate(w.weaponObject.GetComponent<Weapon>());
 		}
 		if (empty || ammo || backups) {
 			w.scriptName = "EmptyWeapon";

@@ -145,7 +145,9 @@ public class CombatTests : GameTest {
 		Run("press SwitchSecondary");
 		Assert.Equal('2', Player.secondarySelection);
 		Assert.IsType<MineLayer>(Player.Secondary);
-		Run("wait 60", "hold Fire2", "wait 60", "release Fire2");
+		Run("axis Vertical 1", "wait 60", "hold Fire2");
+		Assert.True(Until(() => All<Mine>().Any(m => m.rigidbody.velocity.z < -15), 60));	// flying ahead, it leaves them behind at the launch speed
+		Run("wait 30", "release Fire2", "axis Vertical 0");
 		Assert.NotEmpty(All<Mine>());
 		Assert.Contains("[Label] Mines: ", Screen);
 
@@ -181,7 +183,9 @@ public class CombatTests : GameTest {
 		Asteroid rock = All<Asteroid>()[0];
 		rock.transform.position = Player.transform.position + new Vector3(100, 0, 0);
 		float health = rock.currentHealth;
-		Run("hold Jump", "wait 20", "release Jump");
+		Run("hold Jump", "wait 20");
+		Assert.True(Player.transform.Find("chargeSound").audio.isPlaying);
+		Run("release Jump");
 		Assert.True(rock.currentHealth < health);
 
 		FixedCameraFlight("click Space: Shockwave", "click Teleporter");
@@ -249,8 +253,10 @@ public class CombatTests : GameTest {
 		Assert.Equal(power + 50, special.ammo, 3);
 
 		GameObject far = (GameObject)Object.Instantiate(drops[0], p.transform.position + new Vector3(500, 0, 0), Quaternion.identity);
+		float mega = p.currentHealth;
 		Run("wait 700");
 		Assert.True(far);
+		Assert.True(p.currentHealth < mega - 10);	// health above the maximum bleeds off
 		Run("wait 100");
 		Assert.False(far);	// left for 15 s, it expires
 	}
@@ -260,6 +266,7 @@ public class CombatTests : GameTest {
 		AICharacter first = (AICharacter)Survival("Nightmare");
 		Assert.Equal(4, All<SpikeyMine>().Count);
 		Assert.Equal(2, All<Asteroid>().Count);
+		Assert.True(All<Asteroid>().All(a => a.rigidbody.velocity.magnitude > 0));	// spawned drifting
 		Run("wait 1");
 		Assert.Same(Player.gameObject, first.Target);
 		float d = (first.transform.position - Player.transform.position).magnitude;
@@ -276,5 +283,11 @@ public class CombatTests : GameTest {
 		AISharpShooter gunship = Enemies.OfType<AISharpShooter>().First();
 		gunship.transform.position = Player.transform.position + new Vector3(0, 0, 250);
 		Assert.True(Until(() => All<AIProjectile>().Count > 0, 200));
+		gunship.transform.position = Player.transform.position + new Vector3(0, 0, 400);	// beyond 300: it leads a target crossing its aim
+		Player.rigidbody.velocity = new Vector3(100, 0, 0);
+		gunship.Target = Player.gameObject;
+		gunship.findMoveDirection();
+		float p = gunship.Weapons[0].projectileSpeed;
+		Assert.Equal(100 * Mathf.Sqrt(p * p - 100 * 100) / p, ((Vector3)Field(gunship, "hitLocation") - Player.transform.position).magnitude, 1);
 	}
 }

@@ -63,6 +63,7 @@ public class MenuTests : GameTest {
 		File.WriteAllText(SiteFile("configs-1.txt"), "\n\nRaptor|0>0>1>0>1>|0>0>0>|6>|6>|0>0>0>0>0>|5>|\n");
 		Login("pilot", "wrong");
 		Assert.False(Menu.loggedIn);
+		Assert.Equal("", PlayerPrefs.GetString("password"));	// only a password the site accepts is remembered
 		Assert.Contains("[Button] Login", Screen);
 		Login("pilot", "secret");
 		Assert.True(Menu.loggedIn);
@@ -119,12 +120,12 @@ public class MenuTests : GameTest {
 	public void J27_LaboratoryResearchStatesComeFromPlayerPrefs() {
 		Boot();
 		Technology[] techs = Menu.GetComponent<LabMenu>().techs;
-		Assert.Equal(new[] { "researched", "available", "unavailable", "available" }, techs.Select(t => t.researchState));
+		Assert.Equal(new[] { "researched", "available", "unavailable", "unavailable" }, techs.Select(t => t.researchState));	// Warp Theory needs Singularity Theory
 		Assert.Equal(1, PlayerPrefs.GetInt("Basic Weapons"));
 		PlayerPrefs.SetInt("Beam Physics", 1);
 		Boot();
 		techs = Menu.GetComponent<LabMenu>().techs;
-		Assert.Equal(new[] { "researched", "researched", "available", "available" }, techs.Select(t => t.researchState));
+		Assert.Equal(new[] { "researched", "researched", "available", "unavailable" }, techs.Select(t => t.researchState));
 		Run("mode laboratory");
 		Assert.Contains("[Button] Unresearched", Screen);
 	}

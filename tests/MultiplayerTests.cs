@@ -54,11 +54,21 @@ public class MultiplayerTests : GameTest {
 	[Fact]
 	public void J25_CoopSpawnsEnemiesAndPutsPlayersOnTheAlliesSide() {
 		Boot();
+		Run("click Hangar", "click 2: Empty Slot", "click Particle Beam", "click standard focus", "click cannon focus", "click Done", "click Back");
 		HostGame("Coop-Nebula");
 		Run("click Respawn");
 		Host.Frames(100);
 		Transform enemies = GameObject.FindWithTag("WorldScript").transform.Find("enemies");
 		Assert.True(enemies.childCount > 0);
+		PlayerController me = GameObject.FindWithTag("WorldScript").GetComponent<MultiPlayer>().players[0];
+		me.invulnerable = true;
+		Character enemy = enemies.GetChild(0).GetComponent<Character>();
+		Run("press Weapon2", "hold Fire1", "wait 30");
+		enemy.transform.position = me.transform.position + me.aimDirection * 100;
+		enemy.rigidbody.velocity = Vector3.zero;
+		float health = enemy.currentHealth;
+		Run("release Fire1", "wait 1");
+		Assert.True(!enemy || enemy.currentHealth < health);	// the hosting server's own beam cannon blast hurts
 		Run("join");
 		Assert.Contains("A player has connected.", log);
 	}

@@ -70,6 +70,10 @@ public class RuleTests : GameTest {
 		cannon.ammo = 0;
 		Player.AddPrimaryAmmo();
 		Assert.Equal(cannon.w.maxAmmo * 0.25f, cannon.ammo, 3);
+		float full = cannon.w.maxAmmo * Player.ammoMult;
+		cannon.ammo = full - 10;
+		Assert.Equal(0.25f - 10 / cannon.w.maxAmmo, cannon.AddAmmo(0.25f), 4);	// the part of a crate that does not fit
+		Assert.Equal(full, cannon.ammo, 3);
 	}
 
 	[Fact]
