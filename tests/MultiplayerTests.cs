@@ -60,7 +60,7 @@ public class MultiplayerTests : GameTest {
 		Host.Frames(100);
 		Transform enemies = GameObject.FindWithTag("WorldScript").transform.Find("enemies");
 		Assert.True(enemies.childCount > 0);
-		PlayerController me = GameObject.FindWithTag("WorldScript").GetComponent<MultiPlayer>().players[0];
+		PlayerController me = World.players[0];
 		me.invulnerable = true;
 		Character enemy = enemies.GetChild(0).GetComponent<Character>();
 		Run("press Weapon2", "hold Fire1", "wait 30");
