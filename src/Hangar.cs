@@ -305,7 +305,7 @@ public class Hangar : MonoBehaviour
 		mainMenu.description = GUI.tooltip;
     }
 
-	private void SpecialWindow (int windowtID)
+	private void SpecialWindow (int windowID)
 	{
 		GUILayout.BeginHorizontal ();
 		GUILayout.FlexibleSpace();

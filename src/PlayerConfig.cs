@@ -123,27 +123,27 @@ public class PlayerConfig : MonoBehaviour {
 		
 	}
 	
-	public int ParseData(string s, int a, int b) {
-		int c = 0, d = 0;
+	public int ParseData(string s, int section, int field) {
+		int currentSection = 0, currentField = 0;
 		int returnInt = 0;
-		string t = string.Empty;
+		string token = string.Empty;
 		for (int i = 0; i < s.Length; i++) {
 			if (s[i] == '>') {
-				if ((c == a) && (d == b)) {
+				if ((currentSection == section) && (currentField == field)) {
 					break;
 				} else {
-					d++;
-					t = string.Empty;
+					currentField++;
+					token = string.Empty;
 				}
 			} else if (s[i] == '|') {
-					d = 0;
-					c++;
-					t = string.Empty;
+					currentField = 0;
+					currentSection++;
+					token = string.Empty;
 			} else {
-				t += s[i];
+				token += s[i];
 			}
 		}
-		bool isInt = int.TryParse(t, out returnInt);
+		bool isInt = int.TryParse(token, out returnInt);
 		if (isInt) {
 			return returnInt;
 		} else {

@@ -51,9 +51,9 @@ public class Weapon : MonoBehaviour {// weapon class for each weapon module in s
 	public virtual void stopShooting(){//stop firing if possible
         if (shooting)
         {
-            AudioClip lol = w.loopSound;
-            audio.clip = lol;
-            if (lol)
+            AudioClip clip = w.loopSound;
+            audio.clip = clip;
+            if (clip)
             {
                 audio.Stop();
             }
