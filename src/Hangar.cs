@@ -509,10 +509,7 @@ public class Hangar : MonoBehaviour
 					{
 						if (weapon.weaponBase.name == weaponBase.name)
 						{
-							Module[] oldModules = new Module[weapon.components.Length];
-							oldModules = weapon.components;
 							weapon.weaponBase = weaponBase;
-							weapon.components = oldModules;
 						}
 						else
 						{
@@ -550,10 +547,7 @@ public class Hangar : MonoBehaviour
 					{
 						if (weapon.weaponBase.name == weaponBase.name)
 						{
-							Module[] oldModules = new Module[weapon.components.Length];
-							oldModules = weapon.components;
 							weapon.weaponBase = weaponBase;
-							weapon.components = oldModules;
 						}
 						else
 						{

@@ -89,7 +89,7 @@ public class LastStand : SinglePlayer {
 	}
 	
 	public override void DeathMessage () {
-		message = "You got to wave "+((int)w+1)+" with "+(int)score+" points.";
+		message = "You got to wave "+(w+1)+" with "+(int)score+" points.";
 		Kongregate.SubmitStatistic("Score",(int)score);
 		if (mainMenu.loggedIn) {
 			StartCoroutine(SubmitScore());

@@ -974,7 +974,7 @@ public class PlayerController : Character
 		{
 			Primary.stopShooting();
 		}
-		transform.Find("Torso/Effects/HeatSink").gameObject.GetComponent<Light>().intensity = 10 * ((float) currentHeat / config.heatCapacity) - 1;
+		transform.Find("Torso/Effects/HeatSink").gameObject.GetComponent<Light>().intensity = 10 * (currentHeat / config.heatCapacity) - 1;
 	}
 	
 	public void addHeat(float heat)

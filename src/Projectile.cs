@@ -133,7 +133,7 @@ public class Projectile : MonoBehaviour {
 		//explode locally
 		if ( ( !networkView || Network.isServer ) ) {
 			//spawn locally
-			GameObject explosionObject = (GameObject)SpawnExplosionEffect ( transform.position );
+			GameObject explosionObject = SpawnExplosionEffect ( transform.position );
 			
 			//if on server with network enabled, command clients to spawn explosion
 			if ( Network.isServer && networkView ) {

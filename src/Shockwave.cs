@@ -16,7 +16,7 @@ public class Shockwave : SpecialAbility {
 
 			GameObject g = new GameObject("chargeSound");
 			g.transform.position = transform.position;
-			chargeSound = g.AddComponent<AudioSource>() as AudioSource;
+			chargeSound = g.AddComponent<AudioSource>();
 			chargeSound.clip = loopSound;
 			chargeSound.Play();
 			chargeSound.rolloffMode = AudioRolloffMode.Linear;
