@@ -216,7 +216,6 @@ public class Character : MonoBehaviour
                 foreach (Transform child in fireEffect.transform)
                 {
                     child.gameObject.active = true;
-                    child.gameObject.active = true;
                     // With burning 30 and health 100, each child emits 24 + 9.9 = 33.9 particles.
                     child.particleEmitter.minEmission = (burning / health) * 80;
                     child.particleEmitter.maxEmission = (burning / health) * 80;
@@ -276,7 +275,6 @@ public class Character : MonoBehaviour
             foreach (Transform child in fireEffect.transform)
             {
                 //deactivate fire effect
-                child.gameObject.active = false;
                 child.gameObject.active = false;
             }
             fireEffect.gameObject.active = false;

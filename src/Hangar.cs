@@ -578,7 +578,7 @@ public class Hangar : MonoBehaviour
 
 	private void SaveWindow (int windowID)
 	{
-		for (int i = 0; i < 10; i ++)
+		for (int i = 0; i < configNames.Length; i ++)
 		{
 			GUILayout.BeginHorizontal ();
 			configNames [i] = GUILayout.TextArea (configNames [i]);
@@ -703,7 +703,7 @@ public class Hangar : MonoBehaviour
 	
 	private void LoadWindow (int windowID)
 	{
-		for (int i = 0; i < 10; i ++)
+		for (int i = 0; i < configNames.Length; i ++)
 		{
 			GUILayout.BeginHorizontal ();
 			configNames [i] = GUILayout.TextArea (configNames [i]);

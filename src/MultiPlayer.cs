@@ -47,7 +47,7 @@ public class MultiPlayer : WorldScript {
 	}
 	
 	protected void Update() {
-		for (int i = 0; i < 8; i++) {
+		for (int i = 0; i < players.Length; i++) {
 			if (players[i] != null & crosshairs[i] != null) {
 				players[i].Crosshair = crosshairs[i];
 				crosshairs[i].GetComponent<Crosshair>().SetController(players[i]);
@@ -270,7 +270,7 @@ public class MultiPlayer : WorldScript {
 	
 	protected void Scoreboard() {
 		int scoreboardPos = Screen.height/5;
-		System.Array.Copy(scoreboard, sortedScores, 8);
+		System.Array.Copy(scoreboard, sortedScores, scoreboard.Length);
 		System.Array.Sort(sortedScores, delegate(PlayerInfo info1, PlayerInfo info2) { return info2.score.CompareTo(info1.score); });
 		for (int i = 0; i < sortedScores.Length; i++) {
 			if (sortedScores[i].name != string.Empty) {
